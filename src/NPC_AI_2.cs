@@ -83,7 +83,7 @@ public class NPC_AI_2 : MonoBehaviour {
 	private void FixedUpdate (){
 
 		ShowHideWaypoints();
-		IsDead 	=	cHealth.getDead();
+		IsDead 	=	cHealth.GetDead();
 		isLured =   cHealth.GetLured ();
 
 		if(IsDead)
