@@ -91,7 +91,7 @@ public class Prologue : MonoBehaviour {
 				{
 					MonoBehaviour.print("NPCWalkingToPoint1 -> Player_Enter_Stage");
 					
-					Player_Control.Prologue 			= false;
+					Player_Control.Prologue 			= true;
 					Player_Control.Prologue_Speed 		= this.Player_Speed;
 					Player_Control.Prologue_waypoint 	= this.Player_End;
 					
