@@ -33,7 +33,11 @@ public class PreyTests : LevelTest
 		Steps(1);
 		Assert.True(prey.PredatorNoticed);
 		Assert.True(Running(prey));
+		wall.enabled = true;
+		Steps(1);
+		Assert.False(prey.PredatorNoticed);
 
+		wall.enabled = false;
 		prey.Predator.position = new Vector3(0, 0, -11);
 		Steps(1);
 		Assert.False(prey.EscapeFromPredator);

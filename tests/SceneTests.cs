@@ -63,11 +63,11 @@ public class SceneTests : LevelTest
 	{
 		Player_Entry entry = Program.Make("Player_Enter", new Vector3()).AddComponent<Player_Entry>();
 		entry.Player_pos = Program.Make("Player", new Vector3(0, -2, 0)).transform;
-		entry.AppearTime = 1;
-		Steps(25);
+		entry.AppearTime = 2;
+		Steps(50);
 		Assert.Equal(-1f, entry.Player_pos.position.y, 0.05f);
 		Assert.True(entry.gameObject.activeSelf);
-		Steps(27);
+		Steps(52);
 		Assert.Equal(0f, entry.Player_pos.position.y, 0.05f);
 		Assert.False(entry.gameObject.activeSelf);
 	}

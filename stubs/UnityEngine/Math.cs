@@ -93,8 +93,7 @@ namespace UnityEngine
 
 		private static float Degrees (double radians)
 		{
-			float degrees = (float)(radians * 180 / Math.PI) % 360;
-			return degrees < 0 ? degrees + 360 : degrees;
+			return ((float)(radians * 180 / Math.PI) % 360 + 360) % 360;
 		}
 
 		public static Quaternion LookRotation (Vector3 forward)
