@@ -5,7 +5,6 @@ using UnityEngine;
 /// AnimationController reads that velocity to pick idle, walk or run. While Prologue is set the keys
 /// are ignored and the player walks to Prologue_waypoint.
 /// </summary>
-[RequireComponent(typeof(Rigidbody))]
 public class ThirdPersonController : MonoBehaviour {
 	public float speed = 3;
 	public float jumpSpeed = 5;
