@@ -16,8 +16,11 @@ namespace PathologicalGames
 			get
 			{
 				foreach (GameObject pool in PlayerLoop.objects)
-					if (pool.name == poolName && pool.GetComponent<SpawnPool>())
-						return pool.GetComponent<SpawnPool>();
+				{
+					SpawnPool spawnPool = pool.GetComponent<SpawnPool>();
+					if (spawnPool && pool.name == poolName)
+						return spawnPool;
+				}
 				return new GameObject(poolName).AddComponent<SpawnPool>();
 			}
 		}
