@@ -135,7 +135,7 @@ public class FreeAI_Zombie : MonoBehaviour
                     if (Angle_to_Target < NoticeAngle)
                     {
                         // Nothing in this class sets pingpoing_waypoints back to true, so
-                        // wandering ends for good.
+                        // wandering resumes only once the target is dead.
                         pingpoing_waypoints = false;
                         stop = true;
                         TargetTransform = t;
@@ -177,6 +177,7 @@ public class FreeAI_Zombie : MonoBehaviour
                 if (TargetTransform)
                 {
                     Health health = (Health)Target.GetComponent("Health");
+                    Target_Dead = health.GetDead();
                     float distance = Vector3.Distance(TargetTransform.position, transform.position);
 
                     // The timer only restarts on a bite. While out of range it stays below zero,

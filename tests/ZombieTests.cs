@@ -70,6 +70,19 @@ public class ZombieTests : LevelTest
 	}
 
 	[Fact]
+	public void ZombieWandersAgainOnceItsTargetIsDead ()
+	{
+		Health health = Prey(new Vector3(0, 0, 2)).GetComponent<Health>();
+		health.MaxHealth = 10;
+		Steps(3);
+		Assert.True(health.Dead);
+		Assert.False(zombie.char_anim.GetBool("Walk"));
+		Steps(2);
+		Assert.True(zombie.char_anim.GetBool("Walk"));
+		Assert.NotNull(zombie.NearestActiveChild);
+	}
+
+	[Fact]
 	public void ZombieFollowsATrailOfNodesAfterLosingSight ()
 	{
 		NPC_AI_2 prey = Prey(new Vector3(0, 0, 4));
