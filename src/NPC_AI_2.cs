@@ -215,7 +215,7 @@ public class NPC_AI_2 : MonoBehaviour {
 								if(child.gameObject.activeSelf && Tdist_Waypoint<Nearest)
 								{
 									Vector3 Offset = WayPointList.transform.position ;
-									Vector3 WayPoint = Offset + child.position;
+									Vector3 WayPoint = child.position;
 									float Angle_Waypoint = Vector3.Angle(transform.forward, WayPoint-transform.position) ;
 									float Angle_Predator_to_Waypoint = Vector3.Angle(transform.forward, Predator.position-transform.position) ;
 									// Compares the bearings of the waypoint and the predator. For

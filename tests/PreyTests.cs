@@ -49,6 +49,7 @@ public class PreyTests : LevelTest
 	{
 		NPC_AI_2 prey = Prey(new Vector3(0, 0, -2), new Vector3(0, 0, -5), new Vector3(6, 0, 6), new Vector3(-3, 0, 3));
 		GameObject[] waypoints = prey.WayPointList.transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
+		prey.WayPointList.transform.position = new Vector3(0, 0, 10);
 		BoxCollider wall = Program.Make("Wall", new Vector3(-1.5f, 0, 1.5f)).AddComponent<BoxCollider>();
 		wall.size = new Vector3(1, 8, 1);
 		Steps(1);
