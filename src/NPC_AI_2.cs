@@ -169,7 +169,7 @@ public class NPC_AI_2 : MonoBehaviour {
 					else if(this.Prologue)
 					{
 						char_anim.SetBool("Run", true);
-						this.GetComponent<Rigidbody>().MoveRotation(this.GetComponent<Rigidbody>().rotation * Quaternion.Slerp(transform.rotation, Quaternion.LookRotation (this.Prologue_waypoint.transform.position - transform.position), turnspeed * Time.deltaTime));
+						this.GetComponent<Rigidbody>().MoveRotation(Quaternion.Slerp(transform.rotation, Quaternion.LookRotation (this.Prologue_waypoint.transform.position - transform.position), turnspeed * Time.deltaTime));
 					}
 					else if(EscapeFromPredator && !BiteOngoing)
 					{

@@ -77,6 +77,17 @@ public class PreyTests : LevelTest
 	}
 
 	[Fact]
+	public void PrologueWalkTurnsThePreyToFaceItsWaypoint ()
+	{
+		NPC_AI_2 prey = Prey(new Vector3(0, 0, -20));
+		prey.Prologue = true;
+		prey.Prologue_waypoint = Program.Make("NPC_Waypoint1", new Vector3(5, 0, 0)).transform;
+		Steps(100);
+		Assert.True(Running(prey));
+		Assert.Equal(90f, prey.transform.eulerAngles.y, 1f);
+	}
+
+	[Fact]
 	public void BitesStopTheRunUntilTheLastBiterLetsGo ()
 	{
 		NPC_AI_2 prey = Prey(new Vector3(0, 0, -2));
