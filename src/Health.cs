@@ -18,8 +18,8 @@ public class Health : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Invincible refills health every frame and skips the death check, but TakeDamage does not
-		// check it.
+		// Invincible refills health every frame and skips the death check; TakeDamage does not
+		// kill it either.
 		if(Invincible)
 		{
 			CurrentHealth = MaxHealth;
@@ -57,7 +57,10 @@ public class Health : MonoBehaviour {
 			else
 			{
 				CurrentHealth = 0;
-				Dead = true;
+				if (Invincible == false)
+				{
+					Dead = true;
+				}
 			}
 	}
 

@@ -43,9 +43,10 @@ public class HealthAndHudTests : LevelTest
 	{
 		Health health = Character();
 		health.Invincible = true;
-		health.TakeDamage(30);
+		health.TakeDamage(100);
 		Steps(1);
 		Assert.Equal(100, health.CurrentHealth);
+		Assert.False(health.Dead);
 
 		health.Invincible = false;
 		health.CurrentHealth = 150;
