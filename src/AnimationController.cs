@@ -81,6 +81,10 @@ public class AnimationController : MonoBehaviour
    VerifySetup(rigidbody, "rigidbody") &&
     VerifySetup(root, "root") &&
    VerifySetup(spine, "spine") &&
+   VerifySetup(spine1, "spine1") &&
+   VerifySetup(spine2, "spine2") &&
+   VerifySetup(spine3, "spine3") &&
+   VerifySetup(neck, "neck") &&
    VerifySetup(hub, "hub");
  }
 
