@@ -54,7 +54,7 @@ public class Prologue : MonoBehaviour {
 		NPC.position = NPC_Start.position;
 		Player.position = Player_Start.position;
 		
-		NPC_AI = (NPC_AI_2)NPC.GetComponent<NPC_AI_2>();
+		NPC_AI = NPC.GetComponent<NPC_AI_2>();
 		
 		// hide player and startscreen
 		Player.gameObject.SetActive(false);
