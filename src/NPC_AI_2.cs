@@ -127,7 +127,7 @@ public class NPC_AI_2 : MonoBehaviour {
 					Vector3 Predator_offset = new Vector3(0,3,0);
 	
 					RaycastHit Predator_hit = new RaycastHit();
-					LayerMask Predator_mask = (LayerMask)CharacterCollisionLayer;
+					LayerMask Predator_mask = CharacterCollisionLayer;
 
 					if (Physics.Linecast (transform.position + Predator_offset, Predator.transform.position + Predator_offset, out Predator_hit, Predator_mask))
 					{
@@ -331,7 +331,7 @@ public class NPC_AI_2 : MonoBehaviour {
 		if(dir.y < 0.5f)
 		{
 			RaycastHit WayPoint_hit = new RaycastHit();
-			LayerMask WayPoint_mask =(LayerMask) CharacterCollisionLayer;
+			LayerMask WayPoint_mask = CharacterCollisionLayer;
 			Vector3 WayPoint_offset = new Vector3(0,3,0);
 
 			if(Debug_Print) print("Collision dir " + dir);
