@@ -295,7 +295,6 @@ public class NPC_AI_2 : MonoBehaviour {
 	/*** Handle the bite stoppid event ***/
 	public void StopBiting (GameObject Biter)
 	{
-		bool exists = false;
 		if( Biters.Count > 0 )
 		{
 			for(var i = 0 ; i < Biters.Count ; i++)
