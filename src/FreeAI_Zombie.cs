@@ -324,11 +324,11 @@ public class FreeAI_Zombie : MonoBehaviour
         if ((DebugShowPath) && (Follownodes.Count > 0))
         {
 
-            int Count2 = Follownodes.Count;
+            int Count = Follownodes.Count;
 
             Debug.DrawLine(Follownodes[0], transform.position, Color.green);
 
-            for (int i = 0; i < Count2; i++)
+            for (int i = 0; i < Count; i++)
             {
                 if (i < Follownodes.Count - 1)
                 {
